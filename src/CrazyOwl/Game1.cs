@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using CysaTix.XNAEngine;
-using CysaTix.XNAEngine.Scenes;
 using CysaTix.CrazyOwl.Scenes;
 using CysaTix.XNAEngine.Sounds;
 using Microsoft.Xna.Framework.Media;
@@ -98,6 +97,7 @@ namespace CysaTix.CrazyOwl
             SceneManager.RenderContext.GlobalContentManager = Content;            
             
             Settings.ApplySettings();
+            ReviewBugger.CheckNumOfRuns();
             
             SceneManager.RenderContext.ViewSize = new Vector2(540, 848);
 
@@ -134,7 +134,7 @@ namespace CysaTix.CrazyOwl
             _loadingAnimation.FrameAnimation.PlayAnimation();
 
             SoundsProvider.IsMusicEnabled = true;
-            Extensions.LoadContent(Content);            
+            XNAEngine.Extensions.LoadContent(Content);            
         }
 
 

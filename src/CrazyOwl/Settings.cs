@@ -1,5 +1,4 @@
 using System;
-using CysaTix.XNAEngine.Utilities;
 using CysaTix.XNAEngine.LocalStorage;
 using CysaTix.XNAEngine.Sounds;
 
