@@ -2,7 +2,6 @@
 // GameWindow.SetResumer: Android shows the resumer while the GL context, lost in the background,
 // comes back. The desktop never loses it, so the window keeps the object and nothing more is done.
 using System;
-using System.Runtime.CompilerServices;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Microsoft.Xna.Framework
@@ -17,12 +16,11 @@ namespace Microsoft.Xna.Framework
 
     public static class GameWindowResumer
     {
-        private static readonly ConditionalWeakTable<GameWindow, ResumeManager> _resumers =
-            new ConditionalWeakTable<GameWindow, ResumeManager>();
+        private static ResumeManager _resumer;
 
         public static void SetResumer(this GameWindow window, ResumeManager resumer)
         {
-            _resumers.AddOrUpdate(window, resumer);
+            _resumer = resumer;
         }
     }
 }

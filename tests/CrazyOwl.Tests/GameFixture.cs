@@ -174,7 +174,7 @@ namespace CrazyOwl.Tests
         protected void FlyUntilScore(int score)
         {
             Flap();
-            for (int i = 0; i < 600 && Bird.Score < score; i++)
+            for (int i = 0; i < 600 && Bird.Score < score && !Bird.IsDead; i++)
             {
                 var next = Level.Tubes.Where(f => !f.IsReflected && f.LocalPosition.X + f.Width > Bird.LocalPosition.X)
                     .OrderBy(f => f.LocalPosition.X).FirstOrDefault();

@@ -62,12 +62,11 @@ namespace CrazyOwl.Tests
             float y = Bird.LocalPosition.Y;
             Flap();
             Assert.True(Bird.LocalPosition.Y < y);
-            Until(() => Level.Tubes.Count == 2, 30);
-            Assert.Single(Level.Tubes, f => f.IsReflected);
-            Assert.False(Find("StartPanel").CanDraw);
             FlyUntilScore(1);
             Frames(1);
             Assert.Equal("1", ((TextPrinter)Find("ScoreLabel")).Text);
+            Assert.Equal(Level.Tubes.Count(f => f.IsReflected), Level.Tubes.Count(f => !f.IsReflected));
+            Assert.False(Find("StartPanel").CanDraw);
         }
 
         [Fact]

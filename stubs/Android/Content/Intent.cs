@@ -20,17 +20,7 @@ namespace Android.Content
 
         public Intent PutExtra(string name, string value)
         {
-            // A name put again replaces its value in place.
-            int index = _extras.FindIndex(extra => extra.Key == name);
-            var extra = new KeyValuePair<string, string>(name, value);
-            if (index >= 0)
-            {
-                _extras[index] = extra;
-            }
-            else
-            {
-                _extras.Add(extra);
-            }
+            _extras.Add(new KeyValuePair<string, string>(name, value));
             return this;
         }
 
@@ -39,15 +29,10 @@ namespace Android.Content
             var extras = new List<string>();
             foreach (KeyValuePair<string, string> extra in _extras)
             {
-                extras.Add(extra.Key + "=" + OneLine(extra.Value));
+                extras.Add(extra.Key + "=" + extra.Value);
             }
-            string data = _data == null ? "null" : OneLine(_data.ToString());
+            string data = _data == null ? "null" : _data.ToString();
             return "action=" + _action + " data=" + data + " extras={" + string.Join(", ", extras) + "}";
-        }
-
-        private static string OneLine(string text)
-        {
-            return text == null ? "null" : text.Replace("\r", "\\r").Replace("\n", "\\n");
         }
     }
 }
