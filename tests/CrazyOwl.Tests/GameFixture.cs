@@ -31,6 +31,7 @@ namespace CrazyOwl.Tests
         public readonly Game1 Game;
         public readonly bool WasLoadedAtStart;
         public readonly int LoadingFrames;
+        public readonly int RunsAtStart;
 
         public GameFixture()
         {
@@ -40,6 +41,7 @@ namespace CrazyOwl.Tests
             Stubs.Launcher.Start();
             Game = (Game1)Stubs.Launcher.Game;
             Game.RunOneFrame();
+            RunsAtStart = Settings.NumOfRuns;
             WasLoadedAtStart = Game.IsLoaded;
             while (!Game.IsLoaded && LoadingFrames++ < 100)
                 Game.RunOneFrame();

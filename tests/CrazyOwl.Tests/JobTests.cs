@@ -19,11 +19,12 @@ namespace CrazyOwl.Tests
         }
 
         [Fact]
-        public void StartShowsTheLoadingScreenThenTheMenu()
+        public void StartCountsTheRunAndShowsTheLoadingScreenThenTheMenu()
         {
             Assert.False(Fixture.WasLoadedAtStart);
             Assert.True(Fixture.LoadingFrames > 1);
             Assert.Equal(">Menu", Fixture.SceneChanges[0]);
+            Assert.Equal(1, Fixture.RunsAtStart);
         }
 
         [Fact]

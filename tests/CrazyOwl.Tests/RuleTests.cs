@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using CysaTix.CrazyOwl;
@@ -173,6 +175,24 @@ namespace CrazyOwl.Tests
             Assert.Equal(SpriteEffects.None, new PathAnimationPoint(XElement.Parse(
                 "<Point X=\"3\" Y=\"4\" ScaleX=\"1\" ScaleY=\"1\" Rotation=\"0\" Speed=\"1\" Effect=\"Mirror\"/>")).Effect);
             CultureInfo.CurrentCulture = culture;
+        }
+    
+        [Fact]
+        public void SceneLoaderSkipsSceneTypesItDoesNotKnow()
+        {
+            string path = Path.Combine(AppContext.BaseDirectory, "Assets", "Data", "Scenes.xml");
+            string scenes = File.ReadAllText(path);
+            File.WriteAllText(path, "<Scenes><Scene Name=\"Credits\" Type=\"Credits\"/></Scenes>");
+            try
+            {
+                SceneLoader.LoadScenes();
+            }
+            finally
+            {
+                File.WriteAllText(path, scenes);
+            }
+            SceneManager.SetActiveScene("Credits", SceneTranslationModes.None);
+            Assert.Null(SceneManager.NewActiveScene);
         }
     }
 }
