@@ -67,6 +67,7 @@ namespace CrazyOwl.Tests
             Frames(1);
             Assert.Equal("1", ((TextPrinter)Find("ScoreLabel")).Text);
             Assert.Equal(Level.Tubes.Count(f => f.IsReflected), Level.Tubes.Count(f => !f.IsReflected));
+            Assert.All(Level.Tubes, f => Assert.True(f.Z > Bird.Z));
             Assert.False(Find("StartPanel").CanDraw);
         }
 

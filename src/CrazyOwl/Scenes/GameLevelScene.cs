@@ -475,7 +475,7 @@ namespace CysaTix.CrazyOwl.Scenes
                 inPool = _tubesCache.Where(f => !f.CanDraw && f.IsReflected).ToList();
                 Tube newItem2 = inPool[_rand.Next(inPool.Count)];
 
-                newItem.Z = 20;
+                newItem2.Z = 20;
                 // The reflected tube sits above the first one with a 210-unit gap between them;
                 // its height is scaled by the first tube's Y scale, so both tubes are assumed to
                 // share one scale.
