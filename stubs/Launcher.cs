@@ -81,11 +81,6 @@ namespace Stubs
                 PresentationParameters parameters = e.GraphicsDeviceInformation.PresentationParameters;
                 parameters.MultiSampleCount = Math.Min(parameters.MultiSampleCount, 4);
             };
-            // Before the game initializes, the device is made with these sizes.
-            if (graphics.GraphicsDevice != null)
-            {
-                graphics.ApplyChanges();
-            }
         }
     }
 }

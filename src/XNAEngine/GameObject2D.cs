@@ -127,7 +127,7 @@ namespace CysaTix.XNAEngine
         {
             if (!CanDraw)
                 return;
-            foreach (var child in Children.OrderBy(f => f.Z).ToList())
+            foreach (var child in Children.OrderBy(f => f.Z))
                 child.Draw(renderContext);
         }
     }

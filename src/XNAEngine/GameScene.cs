@@ -126,7 +126,7 @@ namespace CysaTix.XNAEngine
 
         public virtual void Draw(RenderContext renderContext)
         {
-            foreach (var sceneObject in SceneObjects2D.OrderBy(f => f.Z).ToList())
+            foreach (var sceneObject in SceneObjects2D.OrderBy(f => f.Z))
                 sceneObject.Draw(renderContext);
         }
 
