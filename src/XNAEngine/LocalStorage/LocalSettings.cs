@@ -18,7 +18,8 @@ namespace CysaTix.XNAEngine.LocalStorage
         {
             get
             {
-                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData,
+                    Environment.SpecialFolderOption.Create),
                     "CrazyOwl", "settings.xml");
             }
         }
