@@ -13,7 +13,10 @@ namespace CysaTix.XNAEngine
 		{
             // The path is relative to the app's Assets folder, because the file is opened through
             // the activity's asset manager.
-            return XDocument.Load(Game.Activity.Assets.Open(path));
+            using (var stream = Game.Activity.Assets.Open(path))
+            {
+                return XDocument.Load(stream);
+            }
 		}
 	}
 }

@@ -23,11 +23,12 @@ namespace CysaTix.XNAEngine.Animations
         }
         
         /// <summary>
-        /// IsPaused is kept, so a later PlayAnimation only unpauses and does not set IsPlaying.
+        /// IsPaused is cleared too, so a later PlayAnimation starts the animation again.
         /// </summary>
         public virtual void StopAnimation()
         {
             IsPlaying = false;
+            IsPaused = false;
         }
         
         public virtual void PauseAnimation()
