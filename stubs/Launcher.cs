@@ -1,8 +1,8 @@
 // Stand-in for the Android system's part in starting the app: it creates the launcher activity
 // ([Activity(MainLauncher = true)]), calls its OnCreate as the system does, then runs the game loop
 // that Game.Run asked for until the window closes, with the back buffer the screen's size as a
-// phone's game fills its screen. Start does all but the loop, for tests that step the game with
-// RunOneFrame.
+// phone's game fills its screen, and last calls the activity's OnDestroy. Start does all but the
+// loop, for tests that step the game with RunOneFrame.
 extern alias MonoGame;
 
 using System;
@@ -29,6 +29,9 @@ namespace Stubs
             {
                 ((MonoGame::Microsoft.Xna.Framework.Game)Game).Run();
             }
+            // The app is closed: the system destroys its activity.
+            typeof(Activity).GetMethod("OnDestroy", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(Activity, BindingFlags.DoNotWrapExceptions, null, null, null);
         }
 
         public static Activity Start()

@@ -74,6 +74,20 @@ namespace CrazyOwl
 		}
 
 		/// <summary>
+		/// The handlers OnCreate added to the static events are removed, so a destroyed activity is
+		/// neither kept alive nor called by them.
+		/// </summary>
+		protected override void OnDestroy ()
+		{
+			NavTasks.OnRateApp -= NavTasks_OnRateApp;
+			NavTasks.OnMyShowApps -= NavTasks_OnMyShowApps;
+			NavTasks.OnNavigateTo -= NavTasks_OnNavigateTo;
+			NavTasks.OnShareStatus -= NavTasks_OnShareStatus;
+			SceneManager.SceneChanged -= SceneManager_SceneChanged;
+			base.OnDestroy ();
+		}
+
+		/// <summary>
 		/// Only the exact scene name "Menu" gets the right margin; any other scene puts the banner
 		/// flush in the corner.
 		/// </summary>

@@ -363,10 +363,12 @@ namespace CysaTix.CrazyOwl.Scenes
             newItem.Translate(reallMaxPosiX - 1, 0);
 
             var last = _bgs.LastOrDefault();
-            // Flips the new sprite when the previous one is not flipped, so that adjacent tiles
-            // mirror each other.
+            // Flips the new sprite when the previous one is not flipped, and clears a flip left from
+            // its last use otherwise, so that adjacent tiles mirror each other.
             if (last != null && last.Effect != SpriteEffects.FlipHorizontally)
                 newItem.Effect = SpriteEffects.FlipHorizontally;
+            else
+                newItem.Effect = SpriteEffects.None;
 
             // The sprite is moved from the scene into the background's children so it is drawn
             // with the background layer.

@@ -22,6 +22,10 @@ namespace Android.App
         {
         }
 
+        protected virtual void OnDestroy()
+        {
+        }
+
         public void SetContentView(View view)
         {
         }
