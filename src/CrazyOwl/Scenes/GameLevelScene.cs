@@ -248,7 +248,7 @@ namespace CysaTix.CrazyOwl.Scenes
                 {
                     _preccedCycle++;
                     if (_preccedCycle < 6)
-                        _bird.VelovityUp();
+                        _bird.VelocityUp();
                 }
                 else
                     _preccedCycle = 0;

@@ -17,12 +17,12 @@ namespace CysaTix.CrazyOwl.Models.Objects
     public class Bird : Obstacle
     {
         public event Action OnGameOver;
-        private CrazyOwl.Scenes.GameLevelScene _parentScene;
+        private GameLevelScene _parentScene;
         private float _speed;
         private float _velocity;
         private bool _isDead;
 
-        public Bird(CrazyOwl.Scenes.GameLevelScene parentScene)
+        public Bird(GameLevelScene parentScene)
             : base("Animations/bird")
         {
             // The frame order runs 0,1,2,1,0, so the wings bounce back instead of jumping from the
@@ -71,7 +71,7 @@ namespace CysaTix.CrazyOwl.Models.Objects
             // While starting, the bird slides left at 0.8 of the speed; at speed 8 that is 6.4 per
             // update. A dead bird drifts left at 0.1 of the speed. Otherwise it does not move
             // sideways.
-            get { return IsStarting ? -_speed * 0.8f : IsDead ? -_speed * 0.1f : (0); }
+            get { return IsStarting ? -_speed * 0.8f : IsDead ? -_speed * 0.1f : 0; }
         }
 
         public float GravityCoeff { get; set; }
@@ -163,7 +163,7 @@ namespace CysaTix.CrazyOwl.Models.Objects
                 }
         }
 
-        public void VelovityUp()
+        public void VelocityUp()
         {
             if (IsDead) return;
 
@@ -266,7 +266,7 @@ namespace CysaTix.CrazyOwl.Models.Objects
         public bool HitTest(Tube tube)
         {
             // The check against tube.Bounding runs only when the base test passes.
-            return base.HitTest((GameObject2D)tube) && HitTest(tube.Bounding);
+            return base.HitTest(tube) && HitTest(tube.Bounding);
         }
 
         /// <summary>
