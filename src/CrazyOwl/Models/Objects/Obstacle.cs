@@ -42,13 +42,13 @@ namespace CysaTix.CrazyOwl.Models.Objects
             get
             {
 
-                List<Vector2> objects = new List<Vector2>();
+                List<Vector2> points = new List<Vector2>();
                 foreach (var point in _bounding)
                 {
-                    objects.Add(point + WorldPosition);
+                    points.Add(point + WorldPosition);
                 }
 
-                return objects;
+                return points;
             }
         }
 
@@ -86,8 +86,8 @@ namespace CysaTix.CrazyOwl.Models.Objects
 
         private void CreateBounding()
         {
-            XElement bounding = ((IEnumerable<XElement>)_data.Descendants("Bounding")).FirstOrDefault<XElement>();
-            XAttribute points = bounding.Attributes("Points").FirstOrDefault<XAttribute>();
+            XElement bounding = _data.Descendants("Bounding").FirstOrDefault();
+            XAttribute points = bounding.Attributes("Points").FirstOrDefault();
 
             if (points != null)
             {
@@ -127,23 +127,18 @@ namespace CysaTix.CrazyOwl.Models.Objects
         /// </summary>
         public bool HitTest(List<Vector2> boundary)
         {
-            bool isInPoly;
             if (Bounding != null)
             {
 
                 foreach (Vector2 point in boundary)
                 {
-                    isInPoly = Helpers.IsPointInPolygon(Bounding, point);
-
-                    if (isInPoly) return true;
+                    if (Helpers.IsPointInPolygon(Bounding, point)) return true;
                 }
 
 
                 foreach (Vector2 point in Bounding)
                 {
-                    isInPoly = Helpers.IsPointInPolygon(boundary, point);
-
-                    if (isInPoly) return true;
+                    if (Helpers.IsPointInPolygon(boundary, point)) return true;
                 }
             }
 
