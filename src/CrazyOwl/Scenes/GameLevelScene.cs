@@ -17,21 +17,21 @@ namespace CysaTix.CrazyOwl.Scenes
         private TextPrinter _bestText;
         private GameSprite _award;
         private List<Tube> _tubes = new List<Tube>();
-        private bool _isPausedPrevloop;
+        private bool _isPausedPrevLoop;
         private GameSprite _pausePanel, _startPanel, _gameOverPanel;
         private List<GameSprite> _grounds = new List<GameSprite>();
         private List<GameSprite> _bgs = new List<GameSprite>();
-        private GameSpriteTouchable _toachProvider;
+        private GameSpriteTouchable _touchProvider;
         private GameButton _pauseButton;
 
-        private bool _IsPaused;
+        private bool _isPaused;
 
         private List<GameSprite> _groundsCache = new List<GameSprite>();
         private List<GameSprite> _bgsCache = new List<GameSprite>();
         private List<Tube> _tubesCache = new List<Tube>();
         private Random _rand = new Random();
 
-        private int _preccedCycle;
+        private int _pressedCycle;
 
         private Bird _bird;
 
@@ -54,12 +54,12 @@ namespace CysaTix.CrazyOwl.Scenes
             get { return Settings.IsMuted; }
             set
             {
-                var muteed = GetButton("SoundOff");
-                var unmuteed = GetButton("SoundOn");
-                if (unmuteed != null)
-                    unmuteed.CanDraw = value;
-                if (muteed != null)
-                    muteed.CanDraw = !value;
+                var muteButton = GetButton("SoundOff");
+                var unmuteButton = GetButton("SoundOn");
+                if (unmuteButton != null)
+                    unmuteButton.CanDraw = value;
+                if (muteButton != null)
+                    muteButton.CanDraw = !value;
 
                 Settings.IsMuted = value;
             }
@@ -67,10 +67,10 @@ namespace CysaTix.CrazyOwl.Scenes
 
         public bool IsPaused
         {
-            get { return _IsPaused; }
+            get { return _isPaused; }
             set
             {
-                _IsPaused = value;
+                _isPaused = value;
 
                 if (value)
                 {
@@ -122,7 +122,7 @@ namespace CysaTix.CrazyOwl.Scenes
                     case "Resume":
                         button.OnClick += () =>
                         {
-                            if (!_isPausedPrevloop)
+                            if (!_isPausedPrevLoop)
                                 return;
                             IsPaused = false;
                         };
@@ -183,8 +183,8 @@ namespace CysaTix.CrazyOwl.Scenes
             _currentText = Texts.FirstOrDefault(f => f.Tag == "CurrentLabel");
             _bestText = Texts.FirstOrDefault(f => f.Tag == "BestLabel");
 
-            _toachProvider = _background.Children.FirstOrDefault(f => f is GameSpriteTouchable) as GameSpriteTouchable;
-            _toachProvider.Touch.OnClick += () =>
+            _touchProvider = _background.Children.FirstOrDefault(f => f is GameSpriteTouchable) as GameSpriteTouchable;
+            _touchProvider.Touch.OnClick += () =>
             {
                 if (!_bird.IsDead)
                     SoundsProvider.PlaySound("wing");
@@ -231,27 +231,27 @@ namespace CysaTix.CrazyOwl.Scenes
                 return;
             }
 
-            UpdateBackGrounds(renderContext);
+            UpdateBackgrounds(renderContext);
             UpdateGrounds(renderContext);
             UpdateTubes(renderContext);
 
             // The first touch that is not on the pause button starts the run.
             if (_bird.Speed == 0 && !_bird.IsGameOver)
-                if (_toachProvider.Touch.IsPressed && !_pauseButton.Touch.IsPressed)
+                if (_touchProvider.Touch.IsPressed && !_pauseButton.Touch.IsPressed)
                     Start();
 
             if (_bird.Speed > 0 && !_bird.IsGameOver)
             {
                 // Holding the touch gives lift for only the first five frames of a press; the bird
                 // must be released and tapped again to climb further.
-                if (_toachProvider.Touch.IsPressed && !_pauseButton.Touch.IsPressed)
+                if (_touchProvider.Touch.IsPressed && !_pauseButton.Touch.IsPressed)
                 {
-                    _preccedCycle++;
-                    if (_preccedCycle < 6)
+                    _pressedCycle++;
+                    if (_pressedCycle < 6)
                         _bird.VelocityUp();
                 }
                 else
-                    _preccedCycle = 0;
+                    _pressedCycle = 0;
 
                 _scoreText.Text = _bird.Score + "";
             }
@@ -268,7 +268,7 @@ namespace CysaTix.CrazyOwl.Scenes
             // Remembering last frame's pause state means the Resume button reacts only after the
             // game has been paused for at least one full frame, so the tap that paused the game
             // cannot also resume it.
-            _isPausedPrevloop = IsPaused;
+            _isPausedPrevLoop = IsPaused;
         }
 
         /// <summary>
@@ -327,23 +327,23 @@ namespace CysaTix.CrazyOwl.Scenes
         /// sprites that have fully left the screen, and adds a new one when the visible strip no
         /// longer reaches the right edge.
         /// </summary>
-        private void UpdateBackGrounds(RenderContext renderContext)
+        private void UpdateBackgrounds(RenderContext renderContext)
         {
             List<GameSprite> removed = new List<GameSprite>();
-            float reallMaxPosiX = 0;
-            foreach (var ground in _bgs)
+            float maxRightEdgeX = 0;
+            foreach (var bg in _bgs)
             {
-                Vector2 newPoss = ground.LocalPosition;
-                newPoss += new Vector2(-1, 0)*_bird.Speed*0.05f;
+                Vector2 newPosition = bg.LocalPosition;
+                newPosition += new Vector2(-1, 0)*_bird.Speed*0.05f;
 
-                ground.Translate(newPoss);
-                float posiX = ground.LocalPosition.X + ground.Width*ground.LocalScale.X;
+                bg.Translate(newPosition);
+                float rightEdgeX = bg.LocalPosition.X + bg.Width*bg.LocalScale.X;
                 // A sprite counts as gone only once its right edge is past minus one frame's
                 // movement, so it is never removed while a sliver is still visible.
-                if (posiX < -1*_bird.Speed)
-                    removed.Add(ground);
-                else if (reallMaxPosiX < posiX)
-                    reallMaxPosiX = posiX;
+                if (rightEdgeX < -1*_bird.Speed)
+                    removed.Add(bg);
+                else if (maxRightEdgeX < rightEdgeX)
+                    maxRightEdgeX = rightEdgeX;
             }
 
             foreach (var item in removed)
@@ -352,7 +352,7 @@ namespace CysaTix.CrazyOwl.Scenes
                 item.CanDraw = false;
             }
 
-            if (reallMaxPosiX >= renderContext.ViewSize.X) return;
+            if (maxRightEdgeX >= renderContext.ViewSize.X) return;
 
             var inPool = _bgsCache.Where(f => !f.CanDraw).ToList();
             // Throws if all three cached backgrounds are in use at once.
@@ -360,7 +360,7 @@ namespace CysaTix.CrazyOwl.Scenes
 
             newItem.Z = 2;
             // Overlaps the previous sprite by one unit so no seam shows between them.
-            newItem.Translate(reallMaxPosiX - 1, 0);
+            newItem.Translate(maxRightEdgeX - 1, 0);
 
             var last = _bgs.LastOrDefault();
             // Flips the new sprite when the previous one is not flipped, and clears a flip left from
@@ -385,18 +385,18 @@ namespace CysaTix.CrazyOwl.Scenes
         private void UpdateGrounds(RenderContext renderContext)
         {
             List<GameSprite> removed = new List<GameSprite>();
-            float reallMaxPosiX = 0;
+            float maxRightEdgeX = 0;
             foreach (var ground in _grounds)
             {
-                Vector2 newPoss = ground.LocalPosition;
-                newPoss += new Vector2(-1, 0)*_bird.Speed;
+                Vector2 newPosition = ground.LocalPosition;
+                newPosition += new Vector2(-1, 0)*_bird.Speed;
 
-                ground.Translate(newPoss);
-                float posiX = ground.LocalPosition.X + ground.Width*ground.LocalScale.X;
-                if (posiX < -1*_bird.Speed)
+                ground.Translate(newPosition);
+                float rightEdgeX = ground.LocalPosition.X + ground.Width*ground.LocalScale.X;
+                if (rightEdgeX < -1*_bird.Speed)
                     removed.Add(ground);
-                else if (reallMaxPosiX < posiX)
-                    reallMaxPosiX = posiX;
+                else if (maxRightEdgeX < rightEdgeX)
+                    maxRightEdgeX = rightEdgeX;
             }
 
             foreach (var item in removed)
@@ -405,13 +405,13 @@ namespace CysaTix.CrazyOwl.Scenes
                 item.CanDraw = false;
             }
 
-            if (reallMaxPosiX >= renderContext.ViewSize.X) return;
+            if (maxRightEdgeX >= renderContext.ViewSize.X) return;
 
             var inPool = _groundsCache.Where(f => !f.CanDraw).ToList();
             GameSprite newItem = inPool[_rand.Next(inPool.Count)];
 
             newItem.Z = 20;
-            newItem.Translate(reallMaxPosiX, 668 + 20);
+            newItem.Translate(maxRightEdgeX, 668 + 20);
             _grounds.Add(newItem);
 
 
@@ -426,18 +426,18 @@ namespace CysaTix.CrazyOwl.Scenes
         private void UpdateTubes(RenderContext renderContext)
         {
             List<Tube> removed = new List<Tube>();
-            float reallMaxPosiX = 0;
+            float maxRightEdgeX = 0;
             foreach (var tube in _tubes)
             {
-                Vector2 newPoss = tube.LocalPosition;
-                newPoss += new Vector2(-1, 0)*_bird.Speed;
+                Vector2 newPosition = tube.LocalPosition;
+                newPosition += new Vector2(-1, 0)*_bird.Speed;
 
-                tube.Translate(newPoss);
-                float posiX = tube.LocalPosition.X + tube.Width*tube.LocalScale.X;
-                if (posiX < -1*_bird.Speed)
+                tube.Translate(newPosition);
+                float rightEdgeX = tube.LocalPosition.X + tube.Width*tube.LocalScale.X;
+                if (rightEdgeX < -1*_bird.Speed)
                     removed.Add(tube);
-                else if (reallMaxPosiX < posiX)
-                    reallMaxPosiX = posiX;
+                else if (maxRightEdgeX < rightEdgeX)
+                    maxRightEdgeX = rightEdgeX;
             }
 
             foreach (var item in removed)
@@ -449,15 +449,14 @@ namespace CysaTix.CrazyOwl.Scenes
             // The 220 is the horizontal spacing kept between tube pairs; a new pair spawns only
             // when the rightmost tube's right edge plus 220 is still left of the view's right
             // edge.
-            reallMaxPosiX = reallMaxPosiX + 220;
+            maxRightEdgeX = maxRightEdgeX + 220;
 
 
             // No tubes spawn while the bird is starting, so the start panel shows over an empty
             // course.
-            if (!_bird.IsStarting && reallMaxPosiX < renderContext.ViewSize.X)
+            if (!_bird.IsStarting && maxRightEdgeX < renderContext.ViewSize.X)
             {
-                bool isReflected = false;
-                var inPool = _tubesCache.Where(f => !f.CanDraw && f.IsReflected == isReflected).ToList();
+                var inPool = _tubesCache.Where(f => !f.CanDraw && !f.IsReflected).ToList();
                 // Throws if every non-reflected tube in the cache is already on screen; the pool
                 // from GenerateObjects must stay larger than the number of pairs that can be
                 // visible at once.
@@ -504,16 +503,16 @@ namespace CysaTix.CrazyOwl.Scenes
             {
                 for (int j = 0; j < 2; j++)
                 {
-                    Tube tube = new Tube(i, true);
+                    Tube reflectedTube = new Tube(i, true);
+                    AddSceneObject(reflectedTube);
+                    Tube tube = new Tube(i, false);
                     AddSceneObject(tube);
-                    Tube tubeR = new Tube(i, false);
-                    AddSceneObject(tubeR);
 
+                    reflectedTube.CanDraw = false;
                     tube.CanDraw = false;
-                    tubeR.CanDraw = false;
 
+                    _tubesCache.Add(reflectedTube);
                     _tubesCache.Add(tube);
-                    _tubesCache.Add(tubeR);
                 }
             }
 
