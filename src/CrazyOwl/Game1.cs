@@ -186,7 +186,7 @@ namespace CysaTix.CrazyOwl
                 {
                     if (SceneManager.ActiveScene.SceneName == "Menu")
                     {
-                        ((Android.App.Activity)Activity).MoveTaskToBack(true);   
+                        Activity.MoveTaskToBack(true);   
                     }
                     else
                     {
