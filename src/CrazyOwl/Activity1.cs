@@ -39,7 +39,7 @@ namespace CrazyOwl
 		{
 			base.OnCreate (bundle);
 			NavTasks.OnRateApp +=  NavTasks_OnRateApp;
-			NavTasks.OnMyShowApps +=  NavTasks_OnMyShowApps;
+			NavTasks.OnShowMyApps +=  NavTasks_OnShowMyApps;
 			NavTasks.OnNavigateTo +=  NavTasks_OnNavigateTo;
 			NavTasks.OnShareStatus +=  NavTasks_OnShareStatus;			
 			SceneManager.SceneChanged +=  SceneManager_SceneChanged; 
@@ -55,7 +55,7 @@ namespace CrazyOwl
 			
 			// The game view is added before the ad so the ad, added later to the same
 			// RelativeLayout, draws on top of it.
-			layout.AddView (_g.Window); ;
+			layout.AddView (_g.Window);
 									
 			SetContentView (layout);
 			
@@ -80,7 +80,7 @@ namespace CrazyOwl
 		protected override void OnDestroy ()
 		{
 			NavTasks.OnRateApp -= NavTasks_OnRateApp;
-			NavTasks.OnMyShowApps -= NavTasks_OnMyShowApps;
+			NavTasks.OnShowMyApps -= NavTasks_OnShowMyApps;
 			NavTasks.OnNavigateTo -= NavTasks_OnNavigateTo;
 			NavTasks.OnShareStatus -= NavTasks_OnShareStatus;
 			SceneManager.SceneChanged -= SceneManager_SceneChanged;
@@ -125,7 +125,7 @@ namespace CrazyOwl
 			this.StartActivity (intent);
 		}
 
-		void NavTasks_OnMyShowApps (string obj)
+		void NavTasks_OnShowMyApps (string obj)
 		{
 			var uri = Android.Net.Uri.Parse ("market://search?q=pub:CysaTix Inc.");
 			var intent = new Intent (Intent.ActionView, uri);

@@ -9,14 +9,14 @@ namespace CysaTix.CrazyOwl
 	public static  class NavTasks
 	{
 		public static event Action<string> OnNavigateTo;
-		public static event Action<string> OnMyShowApps;
+		public static event Action<string> OnShowMyApps;
 		public static event Action OnRateApp;		
 		public static event Action<string> OnShareStatus;
 
 		public static void ShowMyApps (string search)
 		{
-			if (OnMyShowApps != null)
-				OnMyShowApps (search);
+			if (OnShowMyApps != null)
+				OnShowMyApps (search);
 		}
 		
 		public static void RateThisApp ()
