@@ -13,15 +13,15 @@ namespace CysaTix.CrazyOwl
 
         public static void CheckNumOfRuns()
         {
-            int cpus = Settings.NumOfRuns;
+            int numOfRuns = Settings.NumOfRuns;
             
             // alreay been asked about review, so we return
-            if (cpus == -1)
+            if (numOfRuns == -1)
             {
                 return;
             }
 
-            Settings.NumOfRuns = ++cpus;
+            Settings.NumOfRuns = ++numOfRuns;
         }
 
         public static void DidReview()

@@ -84,8 +84,8 @@ namespace CysaTix.CrazyOwl
                 // On first read the zero default is written so later reads take the parse path.
                 if (String.IsNullOrEmpty(LocalSettings.GetValue("NumOfRuns")))
                 {
-                    LocalSettings.SetValue("NumOfRuns", _NumOfRuns);
-                    return _NumOfRuns;
+                    LocalSettings.SetValue("NumOfRuns", DefaultNumOfRuns);
+                    return DefaultNumOfRuns;
                 }
                 return Int32.Parse(LocalSettings.GetValue("NumOfRuns"));
             }
@@ -101,8 +101,8 @@ namespace CysaTix.CrazyOwl
             {
                 if (String.IsNullOrEmpty(LocalSettings.GetValue("Best")))
                 {
-                    LocalSettings.SetValue("Best", _best);
-                    return _best;
+                    LocalSettings.SetValue("Best", DefaultBest);
+                    return DefaultBest;
                 }
                 // Int32.Parse throws if the stored text is not a whole number.
                 return Int32.Parse(LocalSettings.GetValue("Best"));
@@ -133,7 +133,7 @@ namespace CysaTix.CrazyOwl
         /// <summary>
         /// Defaults written on first read of NumOfRuns and Best.
         /// </summary>
-        public const int _NumOfRuns = 0;
-        public const int _best = 0;
+        public const int DefaultNumOfRuns = 0;
+        public const int DefaultBest = 0;
     }
 }

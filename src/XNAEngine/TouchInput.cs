@@ -17,7 +17,7 @@ namespace CysaTix.XNAEngine
         GameObject2D _parent;
 
         public Vector2 Direction { get; private set; }
-        public Vector2 Distanse { get; private set; }
+        public Vector2 Distance { get; private set; }
         public bool DetectLeaveBorder { get; set; }
         public bool IsLocalContent { get; set; }
         public event Action OnClick;
@@ -183,7 +183,7 @@ namespace CysaTix.XNAEngine
         /// </summary>
         void SetDirection(Vector2 distance)
         {
-            Distanse = distance;
+            Distance = distance;
             if (distance.Length() > 5f)
             {
                 float x = 0;
