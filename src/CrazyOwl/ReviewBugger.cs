@@ -52,11 +52,11 @@ namespace CysaTix.CrazyOwl
 
         private static void OnMessageBoxClosed(IAsyncResult ar)
         {
-            var boxDone = Guide.EndShowMessageBox(ar);
+            var chosenButton = Guide.EndShowMessageBox(ar);
 	        // A null result leaves the count unchanged, so the prompt comes back on a later check.
-	        if (boxDone.HasValue)
+	        if (chosenButton.HasValue)
 	        {
-	            switch (boxDone.Value)
+	            switch (chosenButton.Value)
 	            {
 		            case 0:
                         // User clicked "Yes"
